@@ -32,8 +32,8 @@ public class PlayerPhysics : MonoBehaviour {
 
         Vector2 p = transform.position;
 
-        // With box width 1, the four rays start at offsets -0.5, 0, 0.5 and 1 from the box centre.
-        for(int i = 0; i <= 3; i++)
+        // With box width 1, the three rays start at offsets -0.5, 0 and 0.5 from the box centre.
+        for(int i = 0; i <= 2; i++)
         {
             // Mathf.Sign gives 1 for zero, so a still body casts upward rays of length 0.
             float dir = Mathf.Sign(deltaY);

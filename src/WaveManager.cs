@@ -181,6 +181,7 @@ public class WaveManager : MonoBehaviour
 
             colliders[i] = new GameObject();
             colliders[i].AddComponent<BoxCollider2D>();
+            colliders[i].AddComponent<WaterCollider>();
             // Parenting lets the collider scripts reach this WaveManager through transform.parent.
             colliders[i].transform.parent = transform;
 
