@@ -220,7 +220,7 @@ namespace UnityEngine
             get
             {
                 for (var t = transform; t != null; t = t.parent)
-                    if (t.GetComponent<Rigidbody2D>() != null) return t.GetComponent<Rigidbody2D>();
+                    if (t.GetComponent<Rigidbody2D>() is Rigidbody2D body) return body;
                 return null;
             }
         }
