@@ -71,7 +71,7 @@ public class Host
         {
             var ball = new GameObject("Ball " + axis);
             ball.AddComponent<BoxCollider2D>();
-            if (axis == "Horizontal") ball.AddComponent<playerBehaviour>();
+            if (axis == "Horizontal") ball.AddComponent<PlayerBehaviour>();
             else ball.AddComponent<genericPlayerBehaviour>().controlSchema = axis;
             return ball.AddComponent<Rigidbody2D>();
         }).ToArray();
@@ -133,7 +133,8 @@ public class Host
 
     public string Step()
     {
-        foreach (var o in SceneManager.objects.ToArray()) o.SendMessage("FixedUpdate");
+        foreach (var message in new[] { "FixedUpdate", "Update" })
+            foreach (var o in SceneManager.objects.ToArray()) o.SendMessage(message);
         Time.frameCount++;
         Input.keysDown.Clear();
         var surface = pool.GetComponent<LineRenderer>();

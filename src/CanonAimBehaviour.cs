@@ -25,7 +25,7 @@ public class CanonAimBehaviour : MonoBehaviour {
 		myRotation = Quaternion.Euler(firingArc);
 	}
 
-	void FixedUpdate () {
+	void Update () {
 		transform.Rotate(
 			0f,0f,
 			Input.GetAxisRaw(controlSchema) * rotationSpeed * Time.deltaTime

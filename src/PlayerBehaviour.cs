@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class playerBehaviour : MonoBehaviour {
+public class PlayerBehaviour : MonoBehaviour {
 	
 	Rigidbody2D body;
 	public float addImpulse = 10.0f;
@@ -21,8 +21,7 @@ public class playerBehaviour : MonoBehaviour {
 	
 	*/
 	void FixedUpdate () {
-		// Time.deltaTime here is the fixed step, so the defaults of 10 and 0.02 push with 0.2.
-		body.AddForce( getPlayerInput() * addImpulse * Time.deltaTime , ForceMode2D.Force);
+		body.AddForce( getPlayerInput() * addImpulse , ForceMode2D.Force);
 		Vector2 velocity = body.velocity;
 		// sqrMaxVelocity is computed once in Start, so maxVelocity must be set before then.
 		// Squared speeds avoid a square root.

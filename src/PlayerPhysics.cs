@@ -15,7 +15,7 @@ public class PlayerPhysics : MonoBehaviour {
 
 
     Ray ray;
-    RaycastHit hit;
+    RaycastHit2D hit;
 
     void Start()
     {
@@ -31,6 +31,7 @@ public class PlayerPhysics : MonoBehaviour {
         float deltaX = moveAmount.x;
 
         Vector2 p = transform.position;
+        grounded = false;
 
         // With box width 1, the three rays start at offsets -0.5, 0 and 0.5 from the box centre.
         for(int i = 0; i <= 2; i++)
@@ -45,13 +46,14 @@ public class PlayerPhysics : MonoBehaviour {
             Debug.DrawRay(ray.origin, ray.direction);
 
             // The ray length is the vertical move, so only hits reachable this step count.
-            if (Physics.Raycast(ray, out hit, Mathf.Abs(deltaY), collisionMask))
+            hit = Physics2D.Raycast(ray.origin, ray.direction, Mathf.Abs(deltaY), collisionMask);
+            if (hit)
             {
                 float dst = Vector3.Distance(ray.origin, hit.point);
 
                 if(dst > skin)
                 {
-                    deltaY = dst * dir + skin;
+                    deltaY = (dst - skin) * dir;
 
                 }
                 else

@@ -84,7 +84,6 @@ public class WaveManager : MonoBehaviour
 
         }
 
-        // Only the deltas from the last of the numUpdates passes reach the heights below.
         float[] leftDeltas = new float[X.Length];
         float[] rightDeltas = new float[X.Length];
 
@@ -101,18 +100,17 @@ public class WaveManager : MonoBehaviour
                 V[i] += leftDeltas[i + 1];
             }
 
+            for (int i = 0; i < X.Length - 1; i++)
+            {
+                Y[i + 1] += rightDeltas[i];
+                Y[i] += leftDeltas[i + 1];
+            }
         }
 
-        for (int i = 0; i < X.Length - 1; i++)
-        {
-            Y[i + 1] += rightDeltas[i];
-            Y[i] += leftDeltas[i + 1];
-        }
-
-        // With int arguments Random.Range(1, 2) always returns 1. Both ends are set to absolute
-        // heights, not offsets from t, with amplitudes 1 and 2.
-        Y[0] = Mathf.Sin(Time.frameCount * .1f * Random.Range(1, 2));
-        Y[Y.Length - 1] = 2 * Mathf.Sin(Time.frameCount * .1f + Random.Range(1, 2));
+        // With int arguments Random.Range(1, 2) always returns 1. Both ends swing about t, with
+        // amplitudes 1 and 2.
+        Y[0] = t + Mathf.Sin(Time.frameCount * .1f * Random.Range(1, 2));
+        Y[Y.Length - 1] = t + 2 * Mathf.Sin(Time.frameCount * .1f + Random.Range(1, 2));
 
     }
     public void Spawn(Vector2 bottomLeft, Vector2 topRight)

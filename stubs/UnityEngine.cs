@@ -248,17 +248,19 @@ namespace UnityEngine
         }
     }
 
-    public struct RaycastHit
+    public struct RaycastHit2D
     {
-        public Vector3 point;
+        public Vector2 point;
+        public Collider2D collider;
+        public static implicit operator bool(RaycastHit2D hit) => hit.collider != null;
     }
 
-    public static class Physics
+    public static class Physics2D
     {
-        /// <summary>The nearest box collider of an active object on a masked layer that the ray enters within maxDistance.</summary>
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask)
+        /// <summary>The nearest box collider of an active object on a masked layer that the ray enters within distance.</summary>
+        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask)
         {
-            hitInfo = default;
+            var hit = new RaycastHit2D();
             float nearest = float.PositiveInfinity;
             foreach (var o in SceneManager.objects)
             {
@@ -266,15 +268,16 @@ namespace UnityEngine
                 if (box == null || !o.activeSelf || ((1 << o.layer) & layerMask) == 0) continue;
                 Vector3 p = o.transform.position, scale = o.transform.localScale;
                 float enter = float.NegativeInfinity, exit = float.PositiveInfinity;
-                Slab(ray.origin.x, ray.direction.x, p.x + box.offset.x * scale.x, Math.Abs(box.size.x * scale.x) / 2, ref enter, ref exit);
-                Slab(ray.origin.y, ray.direction.y, p.y + box.offset.y * scale.y, Math.Abs(box.size.y * scale.y) / 2, ref enter, ref exit);
-                if (enter >= 0 && enter <= exit && enter <= maxDistance && enter < nearest)
+                Slab(origin.x, direction.x, p.x + box.offset.x * scale.x, Math.Abs(box.size.x * scale.x) / 2, ref enter, ref exit);
+                Slab(origin.y, direction.y, p.y + box.offset.y * scale.y, Math.Abs(box.size.y * scale.y) / 2, ref enter, ref exit);
+                if (enter >= 0 && enter <= exit && enter <= distance && enter < nearest)
                 {
                     nearest = enter;
-                    hitInfo.point = ray.origin + ray.direction * enter;
+                    hit.point = origin + direction * enter;
+                    hit.collider = box;
                 }
             }
-            return nearest < float.PositiveInfinity;
+            return hit;
         }
 
         // Narrows [enter, exit] to where the ray is inside the box along one axis.

@@ -37,7 +37,7 @@ public class GameTests
         Host.Run(new StringReader("Start\nP1=1 Cannon1=1\nspace splash=-10 move=-3\nRestart\n"), output);
         var lines = output.ToString().Split(Environment.NewLine);
         Assert.Equal("frame 3: screens Gameplay | balls (0.4,0) (0,0) (0,0) | cannons 7.2deg,1 shot 0deg,0 shot"
-            + " | body 0.505 grounded | pool -0.74 -1.1 -2 -2 -2 -2 -2 -2 -2 -2 -2.25 -2 -2 -2 -2 -2 -2 -0.343 0.236", lines[2]);
+            + " | body 0.505 grounded | pool -1.9 -2 -2 -2 -2 -2 -2 -2 -2 -2 -2.25 -2 -2 -2 -1.999 -1.985 -1.857 -1.185 -0.739", lines[2]);
         Assert.Equal("load scene 0", lines[3]);
         Assert.StartsWith("frame 4: screens MainMenu | balls (0.2,0) (0,0) (0,0) | cannons 3.6deg,0 shot 0deg,0 shot | body 1 |", lines[4]);
     }
@@ -74,7 +74,7 @@ public class GameTests
     {
         host.Read("Horizontal=1");
         host.Step();
-        Assert.Equal(0.004f, host.balls[2].velocity.x, 5);
+        Assert.Equal(0.2f, host.balls[2].velocity.x, 5);
     }
 
     [Fact]
@@ -111,7 +111,7 @@ public class GameTests
         Assert.Equal(1, SceneManager.objects.Count(o => o.name.StartsWith("Cannonball")));
 
         host.Read("space");
-        host.Step();
+        cannon.gameObject.SendMessage("Update");
         var shot = SceneManager.objects.Single(o => o.name == "Cannonball(Clone)");
         Assert.Equal(3f, shot.transform.position.x);
         Assert.Equal(1f, shot.transform.position.y);
@@ -140,6 +140,8 @@ public class GameTests
         host.Read("move=-3");
         Assert.Equal(0.505f, host.body.transform.position.y, 4);
         Assert.True(host.body.grounded);
+        host.Read("move=1");
+        Assert.False(host.body.grounded);
     }
 
     [Theory]
@@ -183,6 +185,7 @@ public class GameTests
         Assert.Equal(-2f, Drawn(8));
         host.Step();
         Assert.True(Drawn(8) > -2 && Drawn(10) > -2);
+        Assert.InRange(Drawn(0), -3f, -1f);
     }
 
     [Fact]
